@@ -40,6 +40,16 @@ namespace DrameTec.Splitter
 
         public Splitter() {}
 
+        /// <summary>
+        /// The id that Render gives the script: ID when set, else ClientID. The hidden fields are
+        /// named after it, so the script can write them.
+        /// </summary>
+        private string GetID()
+        {
+            if (this.ID != null && !this.ID.Equals(string.Empty)) return this.ID;
+            return this.ClientID;
+        }
+
         public void RaisePostDataChangedEvent() { }
         /// <summary>
         /// Reads the four hidden fields written in OnPreRender; an empty field keeps the current
@@ -50,10 +60,10 @@ namespace DrameTec.Splitter
         {
             // The keys must match the names registered in OnPreRender exactly, or positions reset
             // on every postback.
-            string _hX = postCollection["h_" + this.ClientID + "lx"];
-            string _hY = postCollection["h_" + this.ClientID + "ly"];
-            string _hPX = postCollection["h_" + this.ClientID + "rx"];
-            string _hPY = postCollection["h_" + this.ClientID + "ry"];
+            string _hX = postCollection["h_" + GetID() + "lx"];
+            string _hY = postCollection["h_" + GetID() + "ly"];
+            string _hPX = postCollection["h_" + GetID() + "rx"];
+            string _hPY = postCollection["h_" + GetID() + "ry"];
 
             // A missing field gives null here and throws; a non-numeric value makes int.Parse
             // throw FormatException.
@@ -474,11 +484,11 @@ namespace DrameTec.Splitter
         {
             base.OnPreRender(e);
 
-            Page.RegisterHiddenField("h_" + this.ClientID + "lx", _LX.ToString());
-            Page.RegisterHiddenField("h_" + this.ClientID + "ly", _LY.ToString());
+            Page.RegisterHiddenField("h_" + GetID() + "lx", _LX.ToString());
+            Page.RegisterHiddenField("h_" + GetID() + "ly", _LY.ToString());
 
-            Page.RegisterHiddenField("h_" + this.ClientID + "rx", _PosX.ToString());
-            Page.RegisterHiddenField("h_" + this.ClientID + "ry", _PosY.ToString());
+            Page.RegisterHiddenField("h_" + GetID() + "rx", _PosX.ToString());
+            Page.RegisterHiddenField("h_" + GetID() + "ry", _PosY.ToString());
 
             // Without this, LoadPostData is never called, because no form field has this control's
             // UniqueID as its name.

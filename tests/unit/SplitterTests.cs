@@ -59,8 +59,12 @@ public class SplitterTests
 	[Fact]
 	public void LoadPostDataReadsTheFourScrollFieldsAndKeepsEmptyOnes()
 	{
+		// Inside a naming container the fields still carry the ID that the script is given.
+		SplitterPanel container = new SplitterPanel();
+		container.ID = "outer";
 		Splitter s = new Splitter();
 		s.ID = "s";
+		container.Controls.Add(s);
 		Assert.False(s.LoadPostData("s", Fields("1", "2", "3", "4")));
 		Assert.Contains(",null,1,2,3,4,false);", Render(s));
 		s.LoadPostData("s", Fields("", "7", "", ""));
