@@ -6,8 +6,8 @@ cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 SITE=$(cd "${SITE:-example}" && pwd)
 
-dotnet build -nologo -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" 001_DrameTecSlideMenu/DrameTec.SlideMenu.csproj
-dotnet build -nologo -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" 002_DrameTecSplitter/DrameTec.Splitter.csproj
+dotnet build -nologo -tl:off -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" 001_DrameTecSlideMenu/DrameTec.SlideMenu.csproj
+dotnet build -nologo -tl:off -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" 002_DrameTecSplitter/DrameTec.Splitter.csproj
 mkdir -p "$SITE/slidemenu/smscript" "$SITE/splitter/splitterscript"
 cp -r 001_DrameTecSlideMenu/smscript/. "$SITE/slidemenu/smscript/" 2>/dev/null || true
 cp -r 002_DrameTecSplitter/splitterscript/. "$SITE/splitter/splitterscript/" 2>/dev/null || true
