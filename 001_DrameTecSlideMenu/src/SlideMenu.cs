@@ -23,18 +23,20 @@ namespace DrameTec.SlideMenu
 	{
 		private string version = "3.2.0.0";
 		private SlideMenuItems _menuItems = null;
+		private string _postID = null;
 
 
 		/// <summary>
 		/// The declared ID is used when set, otherwise the generated ClientID. Hidden field names,
 		/// element ids and the script variable all depend on this staying the same between render
-		/// and postback.
+		/// and postback, so the id first given out is kept, and an id that ParseXml reads at render,
+		/// after the hidden fields were registered, does not rename the control.
 		/// </summary>
 		private string GetID()
 		{
-			if (ID == null || ID == string.Empty)
-				return ClientID;
-			return ID;
+			if (_postID == null)
+				_postID = (ID == null || ID == string.Empty) ? ClientID : ID;
+			return _postID;
 		}
 
 		private static string JsEncode(string s)
@@ -880,7 +882,9 @@ namespace DrameTec.SlideMenu
 					switch (xr.Name.ToLower())
 					{
 						case "id":
-							this.ID = xr.Value;
+							// Renaming the control at render would also rename its items' postbacks.
+							if (_postID == null)
+								this.ID = xr.Value;
 							break;
 						case "selectedid":
 							this.SelectedId = xr.Value;

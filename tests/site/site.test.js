@@ -134,6 +134,8 @@ test('a menu and its settings are read from the XML file in XmlPath', async () =
 	assert.deepStrictEqual([s.Sky.css, s.__Sky.height, s.Sun.css, s.Moon.css], ['P', 40, 'C', 'C']);
 	assert.strictEqual(await page.innerHTML('#Sun'), '<a href="sun.aspx?sm=Sun#top"><b>Sun</b></a>');
 	assert.strictEqual(await page.textContent('#Moon'), 'Moon');
+	await page.click('#Moon');
+	assert.strictEqual((await state(page, ['h_FromXml'])).h_FromXml, 'Moon');
 	await page.close();
 });
 
