@@ -1576,16 +1576,18 @@ namespace DrameTec.SlideMenu
 
 					o.Write(">");
 
-					// Unlike the collapsible rendering, no '#' fragment is split out here, so the
-					// sm parameter is added after any fragment.
+					// As in the collapsible rendering, sm=<id> is added before the first '#' fragment.
 					if(_item.Url != String.Empty)
 					{ 
+						string[] urlParts = _item.Url.Split('#');
+						string hash = urlParts.Length > 1 ? "#" + urlParts[1] : "";
+
 						if(this.AutoQueryString)
 						{
 							if(_item.Url.IndexOf('?') > -1)
-								o.Write("<a href=\"" + _item.Url + "&sm=" + _id + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "&sm=" + _id + hash + "\"");
 							else
-								o.Write("<a href=\"" + _item.Url + "?sm=" + _id + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "?sm=" + _id + hash + "\"");
 						}
 						else
 							o.Write("<a href=\"" + _item.Url + "\"");
@@ -1598,7 +1600,7 @@ namespace DrameTec.SlideMenu
 						o.Write(">");
 					}
 
-					if(imageParent != String.Empty)
+					if(imageParent != null && imageParent != String.Empty)
 						o.Write("<img id=\"__i" + _id + "\" src=\"" + imageParent + "\"" + (cssImageParent != string.Empty ? " class=\"" + cssImageParent + "\"" : "") + " />");
 
 					_item.RenderControl(o);
@@ -1644,12 +1646,15 @@ namespace DrameTec.SlideMenu
 
 					if(_item.Url != String.Empty)
 					{ 
+						string[] urlParts = _item.Url.Split('#');
+						string hash = urlParts.Length > 1 ? "#" + urlParts[1] : "";
+
 						if(this.AutoQueryString)
 						{
 							if(_item.Url.IndexOf('?') > -1)
-								o.Write("<a href=\"" + _item.Url + "&sm=" + _id + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "&sm=" + _id + hash + "\"");
 							else
-								o.Write("<a href=\"" + _item.Url + "?sm=" + _id + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "?sm=" + _id + hash + "\"");
 						}
 						else
 							o.Write("<a href=\"" + _item.Url + "\"");

@@ -174,7 +174,7 @@ public class SlideMenuTests
 		m.AddChild("c2", "Pear");
 		string html = Render(m);
 		Assert.DoesNotContain("<script", html);
-		Assert.Contains("<div id=\"p\" class=\"P\"><a href=\"f.aspx#x?sm=p\">", html);
+		Assert.Contains("<div id=\"p\" class=\"P\"><a href=\"f.aspx?sm=p#x\">Fruit</a></div>", html);
 		Assert.Contains("<div id=\"__p\" class=\"B\"><div id=\"c1\" class=\"C\" onmouseover=\"this.className='CO';\" onmouseout=\"this.className='C'\"><img id=\"__ic1\" src=\"c.gif\" class=\"I\" />Apple</div>"
 			+ "<div id=\"c2\" class=\"CS\"><img id=\"__ic2\" src=\"c.gif\" class=\"I\" />Pear</div></div></div>", html);
 	}
