@@ -194,7 +194,7 @@ namespace DrameTec.SlideMenu
 		}
 	
 		[Bindable(true),
-		CategoryAttribute("Styles - Child"), DefaultValue("CSS class name for child with mouse over.")]
+		CategoryAttribute("Styles - Child"), DefaultValue(""), DescriptionAttribute("CSS class name for child with mouse over.")]
 		public string CSSChildOver
 		{
 			get
@@ -214,7 +214,7 @@ namespace DrameTec.SlideMenu
 
 
 		[Bindable(true),
-		CategoryAttribute("Styles - Child"), DefaultValue("CSS class name for selected child")]
+		CategoryAttribute("Styles - Child"), DefaultValue(""), DescriptionAttribute("CSS class name for selected child")]
 		public string CSSChildSelected
 		{
 			get
@@ -253,7 +253,7 @@ namespace DrameTec.SlideMenu
 		}
 
 		[Bindable(true),
-		CategoryAttribute("Styles - Other"), DefaultValue("CSS class name for children box.")]
+		CategoryAttribute("Styles - Other"), DefaultValue(""), DescriptionAttribute("CSS class name for children box.")]
 		public string CSSChildrenBox
 		{
 			get
