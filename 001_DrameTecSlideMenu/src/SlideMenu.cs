@@ -887,7 +887,9 @@ namespace DrameTec.SlideMenu
 								this.ID = xr.Value;
 							break;
 						case "selectedid":
-							this.SelectedId = xr.Value;
+							// The file gives the first selection; one posted back stays.
+							if (this.SelectedId == String.Empty)
+								this.SelectedId = xr.Value;
 							break;
 						case "speed":
 							this.Speed = XmlConvert.ToInt32(xr.Value);

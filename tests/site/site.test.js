@@ -136,6 +136,8 @@ test('a menu and its settings are read from the XML file in XmlPath', async () =
 	assert.strictEqual(await page.textContent('#Moon'), 'Moon');
 	await page.click('#Moon');
 	assert.strictEqual((await state(page, ['h_FromXml'])).h_FromXml, 'Moon');
+	await Promise.all([page.waitForNavigation(), page.evaluate(() => document.forms[0].submit())]);
+	assert.ok((await page.content()).includes('new SlideMenu("FromXml", "Moon", '));
 	await page.close();
 });
 
