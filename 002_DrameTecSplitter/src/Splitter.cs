@@ -24,8 +24,8 @@ namespace DrameTec.Splitter
         /// Scroll offsets of the right panel, round-tripped through the hidden field with suffix
         /// "rx"/"ry".
         /// </summary>
-        private int _PosX = 0;
-        private int _PosY = 0;
+        private int _RX = 0;
+        private int _RY = 0;
         /// <summary>
         /// Scroll offsets of the left panel, round-tripped through the hidden field with suffix
         /// "lx"/"ly".
@@ -60,17 +60,17 @@ namespace DrameTec.Splitter
         {
             // The keys must match the names registered in OnPreRender exactly, or positions reset
             // on every postback.
-            string _hX = postCollection["h_" + GetID() + "lx"];
-            string _hY = postCollection["h_" + GetID() + "ly"];
-            string _hPX = postCollection["h_" + GetID() + "rx"];
-            string _hPY = postCollection["h_" + GetID() + "ry"];
+            string _hLX = postCollection["h_" + GetID() + "lx"];
+            string _hLY = postCollection["h_" + GetID() + "ly"];
+            string _hRX = postCollection["h_" + GetID() + "rx"];
+            string _hRY = postCollection["h_" + GetID() + "ry"];
 
             // A missing field gives null here and throws; a non-numeric value makes int.Parse
             // throw FormatException.
-            if (!_hX.Equals(String.Empty)) _LX = int.Parse(_hX);
-            if (!_hY.Equals(String.Empty))  _LY = int.Parse(_hY);
-            if (!_hPX.Equals(String.Empty))  _PosX = int.Parse(_hPX);
-            if (!_hPY.Equals(String.Empty)) _PosY = int.Parse(_hPY);
+            if (!_hLX.Equals(String.Empty)) _LX = int.Parse(_hLX);
+            if (!_hLY.Equals(String.Empty))  _LY = int.Parse(_hLY);
+            if (!_hRX.Equals(String.Empty))  _RX = int.Parse(_hRX);
+            if (!_hRY.Equals(String.Empty)) _RY = int.Parse(_hRY);
             return false;
         }
 
@@ -431,12 +431,12 @@ namespace DrameTec.Splitter
         {
             get
             {
-                Object vvv = ViewState["SynchronizedScrolling"];
-                return vvv == null ? false : (bool)vvv;
+                Object o = ViewState["SynchronizedScrolling"];
+                return o == null ? false : (bool)o;
             }
             set
             {
-                ViewState["SynchronizedScrolling"] = (bool)value;
+                ViewState["SynchronizedScrolling"] = value;
             }
         }
 
@@ -487,8 +487,8 @@ namespace DrameTec.Splitter
             Page.RegisterHiddenField("h_" + GetID() + "lx", _LX.ToString());
             Page.RegisterHiddenField("h_" + GetID() + "ly", _LY.ToString());
 
-            Page.RegisterHiddenField("h_" + GetID() + "rx", _PosX.ToString());
-            Page.RegisterHiddenField("h_" + GetID() + "ry", _PosY.ToString());
+            Page.RegisterHiddenField("h_" + GetID() + "rx", _RX.ToString());
+            Page.RegisterHiddenField("h_" + GetID() + "ry", _RY.ToString());
 
             // Without this, LoadPostData is never called, because no form field has this control's
             // UniqueID as its name.
@@ -497,29 +497,29 @@ namespace DrameTec.Splitter
 
 		protected override void Render( HtmlTextWriter writer )
 		{           
-           String _idClientL, _idClientR, _idClientS, _idClientRB;
+           String _classLeftPanel, _classRightPanel, _classDivider, _classResizeBar;
 
             if (CSSLeftPanel != String.Empty) {
-                _idClientL = "class=\"" + CSSLeftPanel + "\" ";
+                _classLeftPanel = "class=\"" + CSSLeftPanel + "\" ";
             }
             else { 
-                _idClientL = "";
+                _classLeftPanel = "";
             }
             
             if (CSSRightPanel != String.Empty)
-                _idClientR = "class=\"" + CSSRightPanel + "\" ";
+                _classRightPanel = "class=\"" + CSSRightPanel + "\" ";
             else
-                _idClientR = "";
+                _classRightPanel = "";
 
             if (CSSDivider != String.Empty)
-                _idClientS = "class=\"" + CSSDivider + "\" ";
+                _classDivider = "class=\"" + CSSDivider + "\" ";
             else
-                _idClientS = "";
+                _classDivider = "";
 
             if (CSSResizeBar != String.Empty)
-                _idClientRB = "class=\"" + CSSResizeBar + "\" ";
+                _classResizeBar = "class=\"" + CSSResizeBar + "\" ";
             else
-                _idClientRB = "";
+                _classResizeBar = "";
 
             // if no id is specified for the control the client id is used
             String _idClient = this.ClientID;
@@ -530,18 +530,17 @@ namespace DrameTec.Splitter
             // A style folder overrides every custom CSS class and the CSS path with fixed class
             // names and its own style.css.
             if (StyleFolder != string.Empty) {
-                _idClientL = "class=\"SplitterLeftPanel\" ";
-                _idClientR = "class=\"SplitterRightPanel\" ";
-                _idClientS = "class=\"SplitterDivider\" ";
-                _idClientRB = "class=\"SplitterResizeBar\" ";
+                _classLeftPanel = "class=\"SplitterLeftPanel\" ";
+                _classRightPanel = "class=\"SplitterRightPanel\" ";
+                _classDivider = "class=\"SplitterDivider\" ";
+                _classResizeBar = "class=\"SplitterResizeBar\" ";
                 CSSPath = StyleFolder + "/style.css";
             }
 
             writer.Write( "\n\n<!--   drametec Splitter version " + _version  + "  http://www.vendor.example   -->\n\n");
 
             // register the style css
-            bool _hasCSSPath = (CSSPath != String.Empty);
-            if (_hasCSSPath)
+            if (CSSPath != String.Empty)
                 writer.Write( "<link rel=\"stylesheet\" href=\"" + CSSPath  + "\" media=\"screen\" />");
 
 			// register the javascript code
@@ -559,14 +558,10 @@ namespace DrameTec.Splitter
             writer.Write( CookieDays + "," );
             writer.Write( FooterHeight + "," );
             
-            bool _leftpanelurl = (LeftPanelUrl == string.Empty);
             // The URL is put between quotes without escaping, so a quote in it breaks the script.
-            string _lsu = _leftpanelurl ? "null" : "\"" + LeftPanelUrl + "\"";
-            writer.Write( _lsu + "," );
+            writer.Write( (LeftPanelUrl == string.Empty ? "null" : "\"" + LeftPanelUrl + "\"") + "," );
 
-            bool _rightpanelurl = (RightPanelUrl == string.Empty);
-            string _rsu = _rightpanelurl ? "null" : "\"" + RightPanelUrl + "\"";
-            writer.Write( _rsu + "," );
+            writer.Write( (RightPanelUrl == string.Empty ? "null" : "\"" + RightPanelUrl + "\"") + "," );
 
             if (Width >= 0)
                 writer.Write( Width + "," );
@@ -575,13 +570,11 @@ namespace DrameTec.Splitter
 
             writer.Write( _LX + "," );
             writer.Write( _LY + "," );
-            writer.Write( _PosX + "," );
-            writer.Write( _PosY + "," );
+            writer.Write( _RX + "," );
+            writer.Write( _RY + "," );
             
-            string _ss = SynchronizedScrolling ? "true" : "false";
-
              //closure
-             writer.Write( _ss + ");" );
+             writer.Write( (SynchronizedScrolling ? "true" : "false") + ");" );
              
              // The ac and aa calls are defined in the script file; their order after construction
              // is required by that file.
@@ -602,20 +595,20 @@ namespace DrameTec.Splitter
             writer.Write("<tr>");
             writer.Write("<td id=\"__"+_idClient+"L\" align=\"left\" valign=\"top\">");
 
-            writer.Write("<div id=\"__"+_idClient+"LD\" " + _idClientL + "style=\"overflow:auto;" + (HideBeforeLoad == "left" ? "visibility:hidden;" : "") + "\">");
+            writer.Write("<div id=\"__"+_idClient+"LD\" " + _classLeftPanel + "style=\"overflow:auto;" + (HideBeforeLoad == "left" ? "visibility:hidden;" : "") + "\">");
             LeftPanel.RenderControl(writer);
             writer.Write("</div>");
 
             writer.Write("</td>");
 
             // Mouse down on the divider cell starts the drag through the client object.
-            writer.Write("<td id=\"__"+_idClient+"Mid\" onmousedown=\""+_idClient+".af(event)\" " + _idClientS + "style=\"cursor:e-resize; font-size:1px;\">");
+            writer.Write("<td id=\"__"+_idClient+"Mid\" onmousedown=\""+_idClient+".af(event)\" " + _classDivider + "style=\"cursor:e-resize; font-size:1px;\">");
             writer.Write("&nbsp;");
             writer.Write("</td>");
 
             writer.Write("<td align=\"left\" valign=\"top\" id=\"__"+ _idClient +"R\">");
 
-            writer.Write("<div id=\"__"+_idClient+"RD\" " + _idClientR + "style=\"overflow:auto;" + (HideBeforeLoad == "right" ? "visibility:hidden;" : "") + "\">");
+            writer.Write("<div id=\"__"+_idClient+"RD\" " + _classRightPanel + "style=\"overflow:auto;" + (HideBeforeLoad == "right" ? "visibility:hidden;" : "") + "\">");
             RightPanel.RenderControl(writer);
             writer.Write("</div>");
 
@@ -625,7 +618,7 @@ namespace DrameTec.Splitter
 
             // Hidden bar shown absolutely positioned while dragging; the z-index keeps it above
             // the page content.
-            writer.Write("<div id=\"__"+_idClient+"M\" " + _idClientRB + "style=\"position:absolute; display:none; cursor:e-resize; z-index:9999;\">");
+            writer.Write("<div id=\"__"+_idClient+"M\" " + _classResizeBar + "style=\"position:absolute; display:none; cursor:e-resize; z-index:9999;\">");
             writer.Write("</div>");
 
             writer.Write( "\n\n<!--   drametec Splitter version " + _version  + "  http://www.vendor.example   -->\n\n");
