@@ -72,33 +72,33 @@ namespace DrameTec.SlideMenu
 
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
-			string temp, temp2;
+			string postedId, postedScroll;
 
 			// Both fields are registered on every render by OnPreRender. On a postback from a page
 			// that never rendered them, these lookups return null and Equals below throws.
-			temp = postCollection["h_" + GetID()];
-			temp2 = postCollection["h_" + GetID() + "scroll"];
+			postedId = postCollection["h_" + GetID()];
+			postedScroll = postCollection["h_" + GetID() + "scroll"];
 
 			// An empty scroll value keeps the last stored position instead of resetting it.
-			if (temp2.Equals(String.Empty) == false)
+			if (postedScroll.Equals(String.Empty) == false)
 			{
-				ViewState["scrollPosition"] = temp2;
+				ViewState["scrollPosition"] = postedScroll;
 			}
 
-			if (temp.Equals(String.Empty) == true)
+			if (postedId.Equals(String.Empty) == true)
 			{
 				return false;
 			}
 
 			// "-1" from the client means nothing is selected and is stored as an empty SelectedId.
 			// The return value reports any change of selection.
-			if (temp.Equals("-1") == true)
+			if (postedId.Equals("-1") == true)
 			{
 				SelectedId = String.Empty;
 				return true;
 			}
 
-			SelectedId = temp;
+			SelectedId = postedId;
 			return true;
 		}
 
@@ -130,7 +130,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSParent"] = ((string)value);
+				ViewState["CSSParent"] = value;
 			}
 		}
 	
@@ -149,7 +149,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSParentOver"] = ((string)value);
+				ViewState["CSSParentOver"] = value;
 			}
 		}
 
@@ -168,7 +168,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSParentSelected"] = ((string)value);
+				ViewState["CSSParentSelected"] = value;
 			}
 		}
 
@@ -189,7 +189,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSChild"] = ((string)value);
+				ViewState["CSSChild"] = value;
 			}
 		}
 	
@@ -208,7 +208,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSChildOver"] = ((string)value);
+				ViewState["CSSChildOver"] = value;
 			}
 		}
 
@@ -228,7 +228,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSChildSelected"] = ((string)value);
+				ViewState["CSSChildSelected"] = value;
 			}
 		}
 	
@@ -248,7 +248,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSMenu"] = ((string)value);
+				ViewState["CSSMenu"] = value;
 			}
 		}
 
@@ -267,7 +267,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSChildrenBox"] = ((string)value);
+				ViewState["CSSChildrenBox"] = value;
 			}
 		}
 	
@@ -287,7 +287,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageParent"] = ((string)value);
+				ViewState["ImageParent"] = value;
 			}
 		}
 	
@@ -307,7 +307,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageParentOver"] = ((string)value);
+				ViewState["ImageParentOver"] = value;
 			}
 		}
 	
@@ -327,7 +327,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageParentSelected"] = ((string)value);
+				ViewState["ImageParentSelected"] = value;
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageChild"] = ((string)value);
+				ViewState["ImageChild"] = value;
 			}
 		}
 	
@@ -366,7 +366,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageChildOver"] = ((string)value);
+				ViewState["ImageChildOver"] = value;
 			}
 		}
 
@@ -386,7 +386,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageChildSelected"] = ((string)value);
+				ViewState["ImageChildSelected"] = value;
 			}
 		}
 
@@ -406,7 +406,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSImageParent"] = ((string)value);
+				ViewState["CSSImageParent"] = value;
 			}
 		}
 
@@ -426,7 +426,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSImageChild"] = ((string)value);
+				ViewState["CSSImageChild"] = value;
 			}
 		}
 
@@ -446,7 +446,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["CSSPath"] = ((string)value);
+				ViewState["CSSPath"] = value;
 			}
 		}
 
@@ -465,7 +465,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["StyleFolder"] = ((string)value);
+				ViewState["StyleFolder"] = value;
 			}
 		}
 
@@ -508,7 +508,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["SelectedId"] = ((string)value);
+				ViewState["SelectedId"] = value;
 			}
 		}
 
@@ -550,7 +550,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ScriptPath"] = ((string)value);
+				ViewState["ScriptPath"] = value;
 			}
 		}
 
@@ -569,7 +569,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["XmlPath"] = ((string)value);
+				ViewState["XmlPath"] = value;
 			}
 		}
 
@@ -623,7 +623,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["UrlTarget"] = ((string)value);
+				ViewState["UrlTarget"] = value;
 			}
 		}
 
@@ -643,7 +643,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ImageLongDescription"] = ((string)value);
+				ViewState["ImageLongDescription"] = value;
 			}
 		}
 
@@ -663,7 +663,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["ScriptPathErrorText"] = ((string)value);
+				ViewState["ScriptPathErrorText"] = value;
 			}
 		}
 
@@ -1507,7 +1507,6 @@ namespace DrameTec.SlideMenu
 		{
 			string _lastParentID = null;
 			bool _appended = false;
-			string _id;
 
 			if(this.XmlPath != String.Empty)
 				this.ParseXml();
@@ -1557,14 +1556,12 @@ namespace DrameTec.SlideMenu
 				if(_itemID == null || _item.ID == String.Empty)
 					_itemID = _item.ClientID;
 
-				_id = _itemID;
-
 				if(_item is Parent)
 				{
 					if(_appended)
 						o.Write("</div>");
 
-					o.Write("<div id=\"" + _id + "\" class=\"" + cssParent + "\"");
+					o.Write("<div id=\"" + _itemID + "\" class=\"" + cssParent + "\"");
 
 					if(_item.OnClientClick != string.Empty || _item._clickHandlerCount > 0)
 					{
@@ -1572,7 +1569,7 @@ namespace DrameTec.SlideMenu
 						if(_item.OnClientClick != string.Empty)
 							o.Write(_item.OnClientClick);
 						if(_item._clickHandlerCount > 0)
-							o.Write(Page.GetPostBackClientEvent(_item, _id));
+							o.Write(Page.GetPostBackClientEvent(_item, _itemID));
 						o.Write("\"");
 					}
 
@@ -1587,9 +1584,9 @@ namespace DrameTec.SlideMenu
 						if(this.AutoQueryString)
 						{
 							if(_item.Url.IndexOf('?') > -1)
-								o.Write("<a href=\"" + urlParts[0] + "&sm=" + _id + hash + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "&sm=" + _itemID + hash + "\"");
 							else
-								o.Write("<a href=\"" + urlParts[0] + "?sm=" + _id + hash + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "?sm=" + _itemID + hash + "\"");
 						}
 						else
 							o.Write("<a href=\"" + _item.Url + "\"");
@@ -1603,7 +1600,7 @@ namespace DrameTec.SlideMenu
 					}
 
 					if(imageParent != null && imageParent != String.Empty)
-						o.Write("<img id=\"__i" + _id + "\" src=\"" + imageParent + "\"" + (cssImageParent != string.Empty ? " class=\"" + cssImageParent + "\"" : "") + " />");
+						o.Write("<img id=\"__i" + _itemID + "\" src=\"" + imageParent + "\"" + (cssImageParent != string.Empty ? " class=\"" + cssImageParent + "\"" : "") + " />");
 
 					_item.RenderControl(o);
 
@@ -1612,7 +1609,7 @@ namespace DrameTec.SlideMenu
 
 					o.Write("</div>");
 
-					_lastParentID = _id;
+					_lastParentID = _itemID;
 					_appended = false;
 				}
 				else
@@ -1624,11 +1621,11 @@ namespace DrameTec.SlideMenu
 					// SelectedId.
 					if(this.SelectedId != String.Empty && (this.SelectedId == _item.ClientID || _item.Equals(this.MenuItems.GetItemById(this.SelectedId))))
 					{
-						o.Write("<div id=\"" + _id + "\" class=\"" + cssChildSelected + "\"");
+						o.Write("<div id=\"" + _itemID + "\" class=\"" + cssChildSelected + "\"");
 					}
 					else
 					{
-						o.Write("<div id=\"" + _id + "\" class=\"" + cssChild + "\"");
+						o.Write("<div id=\"" + _itemID + "\" class=\"" + cssChild + "\"");
 
 						if(cssChildOver != string.Empty)
 							o.Write(" onmouseover=\"this.className='" + cssChildOver + "';\" onmouseout=\"this.className='" + cssChild + "'\"");
@@ -1640,7 +1637,7 @@ namespace DrameTec.SlideMenu
 						if(_item.OnClientClick != string.Empty)
 							o.Write(_item.OnClientClick);
 						if(this.AutoPostBack || _item._clickHandlerCount > 0)
-							o.Write(Page.GetPostBackClientEvent(_item, _id));
+							o.Write(Page.GetPostBackClientEvent(_item, _itemID));
 						o.Write("\"");
 					}
 
@@ -1654,9 +1651,9 @@ namespace DrameTec.SlideMenu
 						if(this.AutoQueryString)
 						{
 							if(_item.Url.IndexOf('?') > -1)
-								o.Write("<a href=\"" + urlParts[0] + "&sm=" + _id + hash + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "&sm=" + _itemID + hash + "\"");
 							else
-								o.Write("<a href=\"" + urlParts[0] + "?sm=" + _id + hash + "\"");
+								o.Write("<a href=\"" + urlParts[0] + "?sm=" + _itemID + hash + "\"");
 						}
 						else
 							o.Write("<a href=\"" + _item.Url + "\"");
@@ -1670,7 +1667,7 @@ namespace DrameTec.SlideMenu
 					}
 
 					if(imageChild != null)
-						o.Write("<img id=\"__i" + _id + "\" src=\"" + imageChild + "\"" + (cssImageChild != string.Empty ? " class=\"" + cssImageChild + "\"" : "") + " />");
+						o.Write("<img id=\"__i" + _itemID + "\" src=\"" + imageChild + "\"" + (cssImageChild != string.Empty ? " class=\"" + cssImageChild + "\"" : "") + " />");
 
 					_item.RenderControl(o);
 

@@ -60,7 +60,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["InnerHtml"] = ((string)value);
+				ViewState["InnerHtml"] = value;
 			}
 		}
 
@@ -79,7 +79,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["Url"] = ((string)value);
+				ViewState["Url"] = value;
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["OnClientClick"] = ((string)value);
+				ViewState["OnClientClick"] = value;
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["UrlTitle"] = ((string)value);
+				ViewState["UrlTitle"] = value;
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace DrameTec.SlideMenu
 			}
 			set
 			{
-				ViewState["UrlTarget"] = ((string)value);
+				ViewState["UrlTarget"] = value;
 			}
 		}
 
