@@ -6,11 +6,11 @@ cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 SITE=$(cd "${SITE:-example}" && pwd)
 
-dotnet build -nologo -tl:off -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" 001_DrameTecSlideMenu/DrameTec.SlideMenu.csproj
-dotnet build -nologo -tl:off -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" 002_DrameTecSplitter/DrameTec.Splitter.csproj
+dotnet build -nologo -tl:off -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" DrameTec.SlideMenu/DrameTec.SlideMenu.csproj
+dotnet build -nologo -tl:off -v q -clp:ErrorsOnly -c Release -o "$SITE/bin" DrameTec.Splitter/DrameTec.Splitter.csproj
 mkdir -p "$SITE/slidemenu/smscript" "$SITE/splitter/splitterscript"
-cp -r 001_DrameTecSlideMenu/smscript/. "$SITE/slidemenu/smscript/" 2>/dev/null || true
-cp -r 002_DrameTecSplitter/splitterscript/. "$SITE/splitter/splitterscript/" 2>/dev/null || true
+cp -r DrameTec.SlideMenu/smscript/. "$SITE/slidemenu/smscript/" 2>/dev/null || true
+cp -r DrameTec.Splitter/splitterscript/. "$SITE/splitter/splitterscript/" 2>/dev/null || true
 
 FCGI_PORT=$(node -e 'var s = require("net").createServer(); s.listen(0, "127.0.0.1", function() { console.log(s.address().port); s.close(); });')
 RUN=$(mktemp -d)
