@@ -1188,7 +1188,6 @@ namespace DrameTec.SlideMenu
 
 			string lastParentId = null;
 			bool childrenOpen = false;
-			object oKeepExpanded;
 			string s;
 
 			// The XML file is parsed at every render and its items are appended to MenuItems. On
@@ -1250,9 +1249,7 @@ namespace DrameTec.SlideMenu
 			height = Height;
 			minHeight = MinimumChildrenHeight;
 
-			oKeepExpanded = ViewState["KeepExpanded"];
-
-			if ((oKeepExpanded != null) && ((bool)oKeepExpanded))
+			if (KeepExpanded)
 				keepExpanded = "true";
 			else
 				keepExpanded = "false";
